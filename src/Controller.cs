@@ -12,6 +12,8 @@ public class Controller : MonoBehaviour
     public bool isProVersion;
     public string freeGCId = "com.soldabex.goat.madness.simulator.leaderboard";
     public string proGCId = "proid";
+    public string unlimitedDynamiteId = "unlimited_dynamite";
+    public string unlimitedTimeId = "unlimited_time";
     [HideInInspector]
     public static string leaderboardId;
 
@@ -83,11 +85,29 @@ public class Controller : MonoBehaviour
     IEnumerator SetupInAppIds()
     {
         yield return new WaitForSeconds(1.0f);
+        KTInApp.SharedController().KTPurchaseSuccessful += PurchaseSuccessful;
+        KTInApp.SharedController().KTPurchaseFailed += PurchaseFailed;
+        KTInApp.SharedController().KTRestorePurchaseSuccessful += RestoreSuccessful;
+        KTInApp.SharedController().KTRestorePurchaseFailed += RestoreFailed;
+    }
+
+    void OnLevelWasLoaded(int level)
+    {
+        if (Application.loadedLevelName == "MainMenuScene")
+        {
+            Reset();
+        }
     }
 
     void PurchaseSuccessful(string productId)
     {
         print("purchase success of " + productId);
+        CompletePurchase(ProductIndex(productId));
+    }
+
+    int ProductIndex(string productId)
+    {
+        return productId == unlimitedDynamiteId ? 1 : productId == unlimitedTimeId ? 2 : 0;
     }
 
     void PurchaseFailed(string error)
@@ -103,6 +123,7 @@ public class Controller : MonoBehaviour
     void RestoreSuccessful(string productId)
     {
         print("restore success of " + productId);
+        CompletePurchase(ProductIndex(productId));
     }
 
     IEnumerator Authenticate()
@@ -137,10 +158,12 @@ public class Controller : MonoBehaviour
 
     public void PurchaseUnlimitedDynamite()
     {
+        KTInApp.SharedController().PurchaseProduct(unlimitedDynamiteId);
     }
 
     public void PurchaseUnlimitedTime()
     {
+        KTInApp.SharedController().PurchaseProduct(unlimitedTimeId);
     }
 
     public void RestorePurchases()
@@ -169,6 +192,10 @@ public class Controller : MonoBehaviour
 
     public void StartGamePlay(int level)
     {
+        lastScene = Application.loadedLevelName;
+        loadingTexture.SetActive(true);
+        normal.SetActive(false);
+        Application.LoadLevel("GamePlayScene" + level);
     }
 
     private void CompletePurchase(int index)

@@ -56,7 +56,7 @@ public class GoatBombScript : MonoBehaviour {
 	            if(hitColliders[i].gameObject.GetComponent<ObjectScript>() ||
 	            	hitColliders[i].gameObject.GetComponent<HumanScript>())
 	            {
-	            	hitColliders[i].SendMessage("AddExplosionForce", this.transform.position, SendMessageOptions.DontRequireMessageReceiver);
+	            	hitColliders[i].SendMessage("AddExplosionForce", this.transform.position, SendMessageOptions.DontRequireReceiver);
 	            }
             }
         }
