@@ -194,7 +194,7 @@ namespace UnityEngine
             var go = o as GameObject;
             if (go != null)
             {
-                go.transform.SleepTree();
+                go.transform.WakeTree(false);
                 if (go.transform.parent != null)
                 {
                     go.transform.parent.children.Remove(go.transform);

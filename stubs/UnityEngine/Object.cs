@@ -235,7 +235,7 @@ namespace UnityEngine
             }
             else
             {
-                transform.SleepTree();
+                transform.WakeTree(false);
                 activeSelf = false;
             }
         }
@@ -457,8 +457,9 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        // Awake, then OnEnable, for the scripts of an object that has become active, children too.
-        internal void WakeTree()
+        // Awake then OnEnable for the scripts of an object that has become active, or OnDisable for
+        // those of one about to go inactive or be destroyed, children too.
+        internal void WakeTree(bool wake = true)
         {
             if (!gameObject.IsLive)
             {
@@ -466,34 +467,19 @@ namespace UnityEngine
             }
             foreach (Component c in gameObject.components.ToArray())
             {
-                if (c is MonoBehaviour)
+                var b = c as MonoBehaviour;
+                if (b != null && wake)
                 {
-                    ((MonoBehaviour)c).Wake();
+                    b.Wake();
+                }
+                else if (b != null)
+                {
+                    b.Sleep();
                 }
             }
             foreach (Transform child in children.ToArray())
             {
-                child.WakeTree();
-            }
-        }
-
-        // OnDisable for the scripts of an object about to go inactive or be destroyed, children too.
-        internal void SleepTree()
-        {
-            if (!gameObject.IsLive)
-            {
-                return;
-            }
-            foreach (Component c in gameObject.components.ToArray())
-            {
-                if (c is MonoBehaviour)
-                {
-                    ((MonoBehaviour)c).Sleep();
-                }
-            }
-            foreach (Transform child in children.ToArray())
-            {
-                child.SleepTree();
+                child.WakeTree(wake);
             }
         }
     }
