@@ -50,6 +50,43 @@ public abstract class Engine : IDisposable
         Play(7.5f);
     }
 
+    /// <summary>
+    /// Holds the stick as EasyTouch reports it, frame by frame.
+    /// </summary>
+    protected static void Stick(float seconds, float x, float y)
+    {
+        Scenes.Joystick("On_JoystickTouchStart", x, y);
+        Scenes.Joystick("On_JoystickMoveStart", x, y);
+        for (int i = (int)(seconds * Host.FramesPerSecond); i > 0; i--)
+        {
+            Scenes.Joystick("On_JoystickMove", x, y);
+            Host.Step();
+        }
+    }
+
+    protected static void Release()
+    {
+        Scenes.Joystick("On_JoystickMoveEnd", 0, 0);
+        Scenes.Joystick("On_JoystickTouchUp", 0, 0);
+    }
+
+    /// <summary>
+    /// Steps frames until the condition holds; false when it has not within the time.
+    /// </summary>
+    protected static bool PlayUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = (int)(seconds * Host.FramesPerSecond); i > 0 && !condition(); i--)
+        {
+            Host.Step();
+        }
+        return condition();
+    }
+
+    protected static T Find<T>(string name) where T : Component
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
     protected static GoatController Goat
     {
         get { return GoatController.SharedController(); }
