@@ -96,7 +96,7 @@ public static class Scenes
 
         GameObject goat = Thing("Goat", new Vector3(250, 1, 250), new Vector3(1, 2, 1.5f), false);
         goat.tag = "Player";
-        goat.rigidbody.mass = 10;
+        goat.rigidbody.mass = 100;
         GoatController controller = goat.AddComponent<GoatController>();
         controller.model = Make("GoatModel", goat.transform, goat.transform.position);
         Animation animation = controller.model.AddComponent<Animation>();

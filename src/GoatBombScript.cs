@@ -35,7 +35,7 @@ public class GoatBombScript : MonoBehaviour {
 			// Order after zero: damage at 1 s, bomb removed and placing re-enabled at 1.5 s,
 			// effect removed at 2.5 s.
 			StartCoroutine(RemoveObject(1.5f));
-			StartCoroutine(EndExplosion(2.5f));
+			GameController.SharedController().StartCoroutine(EndExplosion(2.5f));
 			StartCoroutine(StartExplosion());
 		}
 	}

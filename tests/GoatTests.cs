@@ -41,7 +41,7 @@ public class GoatTests : Engine
         Scenes.Button("JumpButton");
         Play(0.4f);
         Assert.Equal(GoatController.GoatState.kGoatStateJumpingUp, Goat.State);
-        Assert.True(Goat.transform.position.y > 2);
+        Assert.True(Goat.transform.position.y > 1.5f);
         Assert.True(PlayUntil(() => Goat.State == GoatController.GoatState.kGoatStateIdle, 3));
         Assert.InRange(Goat.transform.position.y, 0.95f, 1.05f);
 

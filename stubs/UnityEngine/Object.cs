@@ -210,6 +210,17 @@ namespace UnityEngine
             }
         }
 
+        // Under a prefab an object is out of the scene, as the prefab is.
+        internal void LeaveScene()
+        {
+            inScene = false;
+            Host.objects.Remove(this);
+            foreach (Transform child in transform.children)
+            {
+                child.gameObject.LeaveScene();
+            }
+        }
+
         public Transform transform { get { return ownTransform; } }
 
         public bool activeInHierarchy
@@ -403,6 +414,10 @@ namespace UnityEngine
                 if (value != null)
                 {
                     value.children.Add(this);
+                    if (!value.gameObject.inScene)
+                    {
+                        gameObject.LeaveScene();
+                    }
                 }
                 position = p;
                 rotation = r;
