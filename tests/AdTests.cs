@@ -35,9 +35,7 @@ public class AdTests : Engine
         Assert.Equal(0, Count(Shown));
         Host.Quit();
 
-        Application.platform = RuntimePlatform.Android;
-        Host.Start("MainMenuScene");
-        Play(1.5f);
+        OpenMenu(RuntimePlatform.Android);
         KTInApp.SharedController().MarkBought(Controller.SharedController().unlimitedTimeId);
         Controller.SharedController().PurchaseUnlimitedTime();
         Controller.SharedController().StartGamePlay(1);

@@ -41,11 +41,16 @@ public abstract class Engine : IDisposable
     /// <summary>
     /// The menu, then a round of GamePlayScene1 past its loading text.
     /// </summary>
-    protected static void StartRound(RuntimePlatform platform)
+    protected static void OpenMenu(RuntimePlatform platform)
     {
         Application.platform = platform;
         Host.Start("MainMenuScene");
         Play(1.5f);
+    }
+
+    protected static void StartRound(RuntimePlatform platform)
+    {
+        OpenMenu(platform);
         Controller.SharedController().StartGamePlay(1);
         Play(7.5f);
     }

@@ -8,8 +8,7 @@ public class MenuTests : Engine
 {
     public MenuTests()
     {
-        Host.Start("MainMenuScene");
-        Play(1.5f);
+        OpenMenu(RuntimePlatform.LinuxPlayer);
     }
 
     private static Controller Menu

@@ -6,9 +6,7 @@ public class RoundTests : Engine
     [Fact]
     public void ARoundStartsBehindSevenSecondsOfLoadingOnAPhone()
     {
-        Application.platform = RuntimePlatform.Android;
-        Host.Start("MainMenuScene");
-        Play(1.5f);
+        OpenMenu(RuntimePlatform.Android);
         Controller.SharedController().StartGamePlay(1);
         Stick(6.5f, 0, 1);
         Assert.Equal("Time: 03:30", Game.timeLabel.text);
@@ -23,9 +21,7 @@ public class RoundTests : Engine
     [Fact]
     public void GamePlayScene2LoadsForNineSecondsAndTheDesktopNotAtAll()
     {
-        Application.platform = RuntimePlatform.Android;
-        Host.Start("MainMenuScene");
-        Play(1.5f);
+        OpenMenu(RuntimePlatform.Android);
         Controller.SharedController().StartGamePlay(2);
         Play(8.5f);
         Assert.True(Game.loadingLabel.gameObject.activeSelf);
@@ -40,9 +36,7 @@ public class RoundTests : Engine
     [Fact]
     public void UnlimitedDynamiteGivesSevenMinutesAndUnlimitedBombs()
     {
-        Application.platform = RuntimePlatform.Android;
-        Host.Start("MainMenuScene");
-        Play(1.5f);
+        OpenMenu(RuntimePlatform.Android);
         KTInApp.SharedController().MarkBought(Controller.SharedController().unlimitedDynamiteId);
         Controller.SharedController().PurchaseUnlimitedDynamite();
         Play(0.1f);
