@@ -36,18 +36,13 @@ public static class Program
         }
     }
 
-    static void Stick(string message, float x, float y)
-    {
-        Scenes.Joystick(message, x, y);
-    }
-
     static void Hold(float seconds, float x, float y)
     {
-        Stick("On_JoystickTouchStart", x, y);
-        Stick("On_JoystickMoveStart", x, y);
-        Play(seconds, () => Stick("On_JoystickMove", x, y));
-        Stick("On_JoystickMoveEnd", 0, 0);
-        Stick("On_JoystickTouchUp", 0, 0);
+        Scenes.Joystick("On_JoystickTouchStart", x, y);
+        Scenes.Joystick("On_JoystickMoveStart", x, y);
+        Play(seconds, () => Scenes.Joystick("On_JoystickMove", x, y));
+        Scenes.Joystick("On_JoystickMoveEnd", 0, 0);
+        Scenes.Joystick("On_JoystickTouchUp", 0, 0);
     }
 
     public static void Main()

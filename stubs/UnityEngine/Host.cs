@@ -86,13 +86,7 @@ namespace UnityEngine
         /// </summary>
         public static void Quit()
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.transform.parent == null)
-                {
-                    DestroyNow(go);
-                }
-            }
+            DestroyRoots(false);
             objects.Clear();
             behaviours.Clear();
             destroyQueue.Clear();
@@ -146,15 +140,21 @@ namespace UnityEngine
             }
         }
 
-        static void LoadScene(string name, bool announce)
+        // Destroys every root object with its children, but for those kept on load if asked.
+        static void DestroyRoots(bool keepKept)
         {
             foreach (GameObject go in objects.ToArray())
             {
-                if (go.transform.parent == null && !go.keptOnLoad)
+                if (go.transform.parent == null && !(keepKept && go.keptOnLoad))
                 {
                     DestroyNow(go);
                 }
             }
+        }
+
+        static void LoadScene(string name, bool announce)
+        {
+            DestroyRoots(true);
             Application.loadedLevelName = name;
             building = new List<MonoBehaviour>();
             try

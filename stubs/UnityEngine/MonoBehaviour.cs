@@ -127,14 +127,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            var result = (IEnumerator)Find(GetType(), methodName).Invoke(this, null);
-            var c = new Coroutine();
-            c.body = result;
+            Coroutine c = StartCoroutine((IEnumerator)Find(GetType(), methodName).Invoke(this, null));
             c.name = methodName;
-            if (Advance(c))
-            {
-                coroutines.Add(c);
-            }
             return c;
         }
 

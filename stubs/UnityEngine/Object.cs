@@ -164,7 +164,6 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool isPrefab;
         internal bool keptOnLoad;
         internal bool inScene;
         private Transform ownTransform;
@@ -195,9 +194,7 @@ namespace UnityEngine
         /// </summary>
         public static GameObject CreatePrefab(string name)
         {
-            var prefab = new GameObject(name, false);
-            prefab.isPrefab = true;
-            return prefab;
+            return new GameObject(name, false);
         }
 
         internal void RegisterInScene()
