@@ -51,7 +51,6 @@ public static class Scenes
         controller.normal = new GameObject("Normal");
         controller.loadingTexture = new GameObject("Loading");
         controller.scoreLabel = Label("ScoreLabel", controller.normal.transform, string.Empty);
-        Label("LoadingText", controller.loadingTexture.transform, "Loading...");
         ChaptersScript chapters = new GameObject("Chapters").AddComponent<ChaptersScript>();
         chapters.normal = Make("ChaptersNormal", chapters.transform, Vector3.zero);
         chapters.loading = Make("ChaptersLoading", chapters.transform, Vector3.zero);
@@ -90,7 +89,7 @@ public static class Scenes
         {
             if (field.FieldType == typeof(AudioClip))
             {
-                field.SetValue(sound, new AudioClip(field.Name, 1));
+                field.SetValue(sound, new AudioClip(field.Name));
             }
         }
 

@@ -38,7 +38,7 @@ public class AnimalScript : MonoBehaviour
                 dir = transform.TransformDirection(Vector3.left);
             }
             // Moves 4 units per second whatever the frame rate.
-            transform.Translate(dir * Time.deltaTime * 4);
+            transform.Translate(dir * Time.deltaTime * 4, Space.World);
         }
 	}
 

@@ -38,20 +38,61 @@ public class SoundManager : MonoBehaviour {
 			this.GetComponent<AudioSource>().PlayOneShot(clip);
 		}
 		
-		public void PlayTimeIncrementSound() { Play(timeIncrementClip); }
-		public void PlayCheerSound() { Play(cheerClip); }
-		public void PlayCountDownSound() { Play(countDownClip); }
-		public void PlayExplosionSound() { Play(explosionClip); }
-		public void PlayHowlClip() { Play(howlClip); }
-		public void PlayRedBarrelSound() { Play(redBarrelClip); }
-		public void PlayImpactSound() { Play(impactClip); }
-		public void PlayBox1Sound() { Play(box1Clip); }
-		public void PlayBox2Sound() { Play(box2Clip); }
-		public void PlayAudienceSound() { Play(audienceClip); }
-		public void PlayVehicleSound() { Play(vehicleClip); }
-		public void PlayTreeSound() { Play(treeClip); }
-		public void PlayChickenSound() { Play(chickenClip); }
-		public void PlayHorseSound() { Play(horseClip); }
+		public void PlayTimeIncrementSound() {
+			Play(timeIncrementClip);
+		}
+		
+		public void PlayCheerSound() {
+			Play(cheerClip);
+		}
+		
+		public void PlayCountDownSound() {
+			Play(countDownClip);
+		}
+		
+		public void PlayExplosionSound() {
+			Play(explosionClip);
+		}
+		
+		public void PlayHowlClip() {
+			Play(howlClip);
+		}
+		
+		public void PlayRedBarrelSound() {
+			Play(redBarrelClip);
+		}
+		
+		public void PlayImpactSound() {
+			Play(impactClip);
+		}
+		
+		public void PlayBox1Sound() {
+			Play(box1Clip);
+		}
+		
+		public void PlayBox2Sound() {
+			Play(box2Clip);
+		}
+		
+		public void PlayAudienceSound() {
+			Play(audienceClip);
+		}
+		
+		public void PlayVehicleSound() {
+			Play(vehicleClip);
+		}
+		
+		public void PlayTreeSound() {
+			Play(treeClip);
+		}
+		
+		public void PlayChickenSound() {
+			Play(chickenClip);
+		}
+		
+		public void PlayHorseSound() {
+			Play(horseClip);
+		}
 		
 		public void PlayGoatMove() {
 			AudioSource source = this.GetComponent<AudioSource>();

@@ -24,9 +24,6 @@ namespace ChartboostSDK
 
     public enum CBImpressionError
     {
-        Internal,
-        InternetUnavailable,
-        NoAdFound
     }
 
     public static class Chartboost

@@ -4,12 +4,16 @@ using UnityEngine;
 
 public class KTGameCenter
 {
-    private static readonly KTGameCenter sharedCenter = new KTGameCenter();
+    internal static KTGameCenter instance;
     private bool signedIn;
 
     public static KTGameCenter SharedCenter()
     {
-        return sharedCenter;
+        if (instance == null)
+        {
+            instance = new KTGameCenter();
+        }
+        return instance;
     }
 
     public void Authenticate()

@@ -13,7 +13,8 @@ public class BombTests : Engine
     {
         Transform barrel = GameObject.Find("Barrel1").transform;
         Transform car = GameObject.Find("Car").transform;
-        Vector3 barrelAt = barrel.position, carAt = car.position;
+        Transform sheep = GameObject.Find("Sheep").transform;
+        Vector3 barrelAt = barrel.position, carAt = car.position, sheepAt = sheep.position;
         Scenes.Button("BombButton");
         GoatBombScript bomb = Find<GoatBombScript>("GoatBomb");
         Assert.InRange(Vector3.Distance(bomb.transform.position, Goat.transform.position), 0, 1);
@@ -35,6 +36,7 @@ public class BombTests : Engine
         Assert.True(barrel.rigidbody.velocity.magnitude > 1);
         Play(1);
         Assert.NotEqual(barrelAt, barrel.position);
+        Assert.NotEqual(sheepAt, sheep.position);
         Assert.Equal(carAt, car.position);
         Assert.False(bomb);
         Assert.True(effect);

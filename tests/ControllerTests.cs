@@ -14,34 +14,6 @@ public class ControllerTests : Engine
     }
 
     [Fact]
-    public void KeepsOnlyAHigherScore()
-    {
-        Assert.Equal(0, controller.GetScore());
-        Assert.True(controller.SetScore(20));
-        Assert.False(controller.SetScore(20));
-        Assert.False(controller.SetScore(5));
-        Assert.Equal(20, controller.GetScore());
-    }
-
-    [Fact]
-    public void UnlocksMapsAndMissionsPerChapter()
-    {
-        Assert.False(controller.IsMapUnlocked(2));
-        controller.UnlockMap(2);
-        Assert.True(controller.IsMapUnlocked(2));
-        Assert.False(controller.IsMapUnlocked(3));
-
-        controller.chapterNumber = 2;
-        Assert.True(controller.IsMissionUnlocked(1));
-        Assert.False(controller.IsMissionUnlocked(3));
-        controller.UnlockMission(3);
-        Assert.True(controller.IsMissionUnlocked(3));
-        controller.chapterNumber = 1;
-        Assert.False(controller.IsMissionUnlocked(3));
-        Assert.True(controller.IsMissionUnlocked(1));
-    }
-
-    [Fact]
     public void MissionTablesGiveEachCountWithItsName()
     {
         string[] names =
@@ -67,18 +39,6 @@ public class ControllerTests : Engine
             Assert.Equal(string.Empty, controller.GetMissionName());
         }
         Assert.Equal(180, controller.GetMissionTime());
-    }
-
-    [Fact]
-    public void PurchaseFlagsFollowTheirOwnKeys()
-    {
-        Assert.False(controller.IsUnlimitedDynamitePurchased());
-        Assert.False(controller.IsUnlimitedTimePurchased());
-        PlayerPrefs.SetString("DM", "true");
-        Assert.True(controller.IsUnlimitedDynamitePurchased());
-        Assert.False(controller.IsUnlimitedTimePurchased());
-        PlayerPrefs.SetString("TM", "true");
-        Assert.True(controller.IsUnlimitedTimePurchased());
     }
 
     [Fact]

@@ -38,9 +38,6 @@ public abstract class Engine : IDisposable
         Host.Run(seconds);
     }
 
-    /// <summary>
-    /// The menu, then a round of GamePlayScene1 past its loading text.
-    /// </summary>
     protected static void OpenMenu(RuntimePlatform platform)
     {
         Application.platform = platform;
@@ -48,6 +45,9 @@ public abstract class Engine : IDisposable
         Play(1.5f);
     }
 
+    /// <summary>
+    /// The menu, then a round of GamePlayScene1 past its loading text.
+    /// </summary>
     protected static void StartRound(RuntimePlatform platform)
     {
         OpenMenu(platform);

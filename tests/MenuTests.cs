@@ -36,7 +36,8 @@ public class MenuTests : Engine
         Menu.PurchaseUnlimitedTime();
         Menu.RestorePurchases();
         Play(0.1f);
-        Assert.Contains("purchase failed", Printed);
+        Assert.Contains("purchase failed with error payment not made for " + Menu.unlimitedDynamiteId, Printed);
+        Assert.Contains("purchase failed with error payment not made for " + Menu.unlimitedTimeId, Printed);
         Assert.Contains("restore failed", Printed);
         Assert.False(Menu.IsUnlimitedDynamitePurchased());
         Assert.False(Menu.IsUnlimitedTimePurchased());

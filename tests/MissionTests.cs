@@ -24,6 +24,7 @@ public class MissionTests : Engine
     public void HittingBothBoxesCompletesTheMissionAndUnlocksTheNext()
     {
         StartMission(1, 5);
+        Assert.InRange(Seconds(), 179, 180);
         Assert.Equal("0/2", Game.missionsLabel.text);
         Assert.Contains("Hit 2 Boxes", Game.loadingLabel.text);
         Stick(1, -1, 0);
@@ -35,6 +36,9 @@ public class MissionTests : Engine
         Assert.True(Controller.SharedController().IsMissionUnlocked(6));
         Play(4.1f);
         Assert.Equal("MainMenuScene", Application.loadedLevelName);
+        Controller.SharedController().chapterNumber = 2;
+        Assert.False(Controller.SharedController().IsMissionUnlocked(6));
+        Assert.True(Controller.SharedController().IsMissionUnlocked(1));
     }
 
     [Fact]

@@ -61,7 +61,7 @@ public class RoundTests : Engine
         Assert.True(Game.msgLabel.gameObject.activeSelf);
         Assert.True(Game.cheerLabel.gameObject.activeSelf);
         Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
-        Assert.Contains("Leaderboard: score 10 submitted", Printed);
+        Assert.Contains("Leaderboard: score 10 submitted to " + Controller.SharedController().freeGCId, Printed);
         Scenes.Joystick("On_JoystickMove", 0, 1);
         Play(1);
         Assert.Equal(Vector3.zero, Goat.rigidbody.velocity);
@@ -71,18 +71,19 @@ public class RoundTests : Engine
     }
 
     [Fact]
-    public void ALowerScoreIsNotSavedAndNoScoreIsNotSubmitted()
+    public void AnEqualOrLowerScoreIsNotSavedAndNoScoreIsNotSubmitted()
     {
-        PlayerPrefs.SetInt("HighestScore", 50);
+        PlayerPrefs.SetInt("HighestScore", 10);
         StartRound(RuntimePlatform.LinuxPlayer);
         Goat.Hit(new GameObject("Tree"));
         Assert.True(PlayUntil(() => Game.IsGameOver, 210));
         Assert.False(Game.cheerLabel.gameObject.activeSelf);
-        Assert.Equal(50, Controller.SharedController().GetScore());
         Host.Quit();
 
         StartRound(RuntimePlatform.LinuxPlayer);
         Assert.True(PlayUntil(() => Game.IsGameOver, 210));
+        Assert.False(Game.cheerLabel.gameObject.activeSelf);
+        Assert.Equal(10, Controller.SharedController().GetScore());
         Assert.DoesNotContain("Leaderboard: score 0", Printed);
     }
 

@@ -16,16 +16,18 @@ public class WorldTests : Engine
         Play(1);
         Assert.InRange(stag.transform.position.x - at.x, 3.9f, 4.1f);
         stag.animalType = AnimalScript.AnimalType.kElephant;
+        stag.transform.rotation = Quaternion.Euler(0, 90, 0);
         at = stag.transform.position;
         Play(1);
-        Assert.InRange(stag.transform.position.z - at.z, -4.1f, -3.9f);
+        Assert.InRange(stag.transform.position.x - at.x, -4.1f, -3.9f);
+        Assert.InRange(stag.transform.position.z - at.z, -0.1f, 0.1f);
         stag.animalType = AnimalScript.AnimalType.kLion;
         stag.animation.AddClip(new AnimationClip("roar", 1), "roar");
         DinosourScript dinosaur = Find<DinosourScript>("Dinosaur");
         Vector3 dinosaurAt = dinosaur.transform.position;
         at = stag.transform.position;
         Play(1);
-        Assert.InRange(stag.transform.position.x - at.x, -4.1f, -3.9f);
+        Assert.InRange(stag.transform.position.z - at.z, 3.9f, 4.1f);
         Assert.InRange(dinosaur.transform.position.x - dinosaurAt.x, -4.1f, -3.9f);
 
         Goat.transform.position = stag.transform.position + new Vector3(-1.2f, 0, 0);
@@ -45,11 +47,13 @@ public class WorldTests : Engine
     {
         DinosourScript dinosaur = Find<DinosourScript>("Dinosaur");
         dinosaur.type = DinosourScript.DinosourType.kDinosour2;
+        dinosaur.transform.rotation = Quaternion.Euler(0, 90, 0);
         dinosaur.animation.AddClip(new AnimationClip("attack", 1), "attack");
         Vector3 at = dinosaur.transform.position;
         Play(1);
-        Assert.InRange(dinosaur.transform.position.x - at.x, 3.9f, 4.1f);
-        Goat.transform.position = dinosaur.transform.position + new Vector3(1.2f, -1, 0);
+        Assert.InRange(dinosaur.transform.position.z - at.z, -4.1f, -3.9f);
+        Assert.InRange(dinosaur.transform.position.x - at.x, -0.1f, 0.1f);
+        Goat.transform.position = dinosaur.transform.position + new Vector3(0, -1, -1.2f);
         Play(0.1f);
         Assert.True(dinosaur.animation.IsPlaying("attack"));
         Assert.True(Goat.model.animation.IsPlaying("hit"));

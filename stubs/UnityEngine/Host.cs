@@ -61,7 +61,6 @@ namespace UnityEngine
             }
             frame++;
             time = (double)frame / FramesPerSecond;
-            Time.time = (float)time;
             RunStarts();
             while ((fixedSteps + 1) * 0.02 <= time + 1e-9)
             {
@@ -94,7 +93,6 @@ namespace UnityEngine
             frame = 0;
             fixedSteps = 0;
             time = 0;
-            Time.time = 0;
             Input.Reset();
             Physics.contacts.Clear();
             PlayerPrefs.Save();
@@ -103,6 +101,7 @@ namespace UnityEngine
             Application.loadedLevelName = string.Empty;
             SystemInfo.operatingSystem = Environment.OSVersion.ToString();
             KTInApp.instance = null;
+            KTGameCenter.instance = null;
             HeyzapAds.started = false;
             HZInterstitialAd.fetched = false;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's (4.x) renderer, animation and sound components. Nothing is drawn
-// or heard: clips are blank placeholders with a name and a length.
+// or heard: clips are blank placeholders with a name, and an animation clip has a length.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,11 +8,8 @@ namespace UnityEngine
 {
     public enum WrapMode
     {
-        Default = 0,
         Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Loop = 2
     }
 
     public class Renderer : Component
@@ -50,12 +47,9 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length;
-
-        public AudioClip(string name, float length)
+        public AudioClip(string name)
         {
             this.name = name;
-            this.length = length;
         }
     }
 
@@ -63,7 +57,6 @@ namespace UnityEngine
     {
         public AnimationClip clip { get; internal set; }
         public string name { get; internal set; }
-        public float length { get { return clip.length; } }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -127,16 +120,13 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -11,7 +11,6 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal IEnumerator body;
-        internal string name;
         internal double wakeAt;
         internal long frame;
         internal bool stopped;
@@ -64,11 +63,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-                if (result is IEnumerator)
-                {
-                    StartCoroutine((IEnumerator)result);
-                }
+                m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             catch (TargetInvocationException e)
             {
@@ -125,26 +120,9 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            Coroutine c = StartCoroutine((IEnumerator)Find(GetType(), methodName).Invoke(this, null));
-            c.name = methodName;
-            return c;
-        }
-
-        /// <summary>
-        /// Stops only the coroutines started by that name.
-        /// </summary>
+        // Only coroutines started by name are stopped, and none is.
         public void StopCoroutine(string methodName)
         {
-            foreach (Coroutine c in coroutines)
-            {
-                if (c.name == methodName)
-                {
-                    c.stopped = true;
-                }
-            }
-            coroutines.RemoveAll(c => c.stopped);
         }
 
         internal bool Advance(Coroutine c)

@@ -76,9 +76,8 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>();
-            GameObject copy = CloneHierarchy(source, null, map);
+            GameObject copy = CloneHierarchy((GameObject)original, null, map);
             foreach (var pair in map)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))
@@ -88,9 +87,9 @@ namespace UnityEngine
             }
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            copy.RegisterInScene();
+            copy.SetInScene(true);
             copy.transform.WakeTree();
-            return original is GameObject ? (Object)copy : (Object)map[original];
+            return copy;
         }
 
         static GameObject CloneHierarchy(GameObject source, Transform parent, Dictionary<object, object> map)
@@ -147,16 +146,6 @@ namespace UnityEngine
             {
                 return mapped;
             }
-            var array = value as Array;
-            if (array != null)
-            {
-                var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    copy.SetValue(Remap(array.GetValue(i), map), i);
-                }
-                return copy;
-            }
             return value;
         }
     }
@@ -185,7 +174,7 @@ namespace UnityEngine
             components.Add(ownTransform);
             if (register)
             {
-                RegisterInScene();
+                SetInScene(true);
             }
         }
 
@@ -197,24 +186,21 @@ namespace UnityEngine
             return new GameObject(name, false);
         }
 
-        internal void RegisterInScene()
-        {
-            inScene = true;
-            Host.objects.Add(this);
-            foreach (Transform child in transform.children)
-            {
-                child.gameObject.RegisterInScene();
-            }
-        }
-
         // Under a prefab an object is out of the scene, as the prefab is.
-        internal void LeaveScene()
+        internal void SetInScene(bool value)
         {
-            inScene = false;
-            Host.objects.Remove(this);
+            inScene = value;
+            if (value)
+            {
+                Host.objects.Add(this);
+            }
+            else
+            {
+                Host.objects.Remove(this);
+            }
             foreach (Transform child in transform.children)
             {
-                child.gameObject.LeaveScene();
+                child.gameObject.SetInScene(value);
             }
         }
 
@@ -357,13 +343,11 @@ namespace UnityEngine
         public override string name
         {
             get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public T GetComponent<T>() where T : Component
@@ -380,6 +364,11 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
         public Collider collider { get { return gameObject.collider; } }
         public Renderer renderer { get { return gameObject.renderer; } }
+    }
+
+    public enum Space
+    {
+        World
     }
 
     public class Behaviour : Component
@@ -413,7 +402,7 @@ namespace UnityEngine
                     value.children.Add(this);
                     if (!value.gameObject.inScene)
                     {
-                        gameObject.LeaveScene();
+                        gameObject.SetInScene(false);
                     }
                 }
                 position = p;
@@ -441,7 +430,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 TransformDirection(Vector3 direction)
@@ -450,11 +438,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves along the object's own axes.
+        /// Moves in world space, the only space asked for.
         /// </summary>
-        public void Translate(Vector3 translation)
+        public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += rotation * translation;
+            position += translation;
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)

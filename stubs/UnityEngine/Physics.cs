@@ -12,10 +12,6 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126
     }
@@ -25,7 +21,6 @@ namespace UnityEngine
         public float mass = 1;
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
         public RigidbodyConstraints constraints;
         internal Vector3 force;
 
@@ -62,12 +57,11 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         public Bounds bounds
         {
-            get { return new Bounds(transform.position + center, size); }
+            get { return new Bounds(transform.position, size); }
         }
 
         internal bool IsLive
@@ -80,7 +74,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -118,11 +111,7 @@ namespace UnityEngine
                     }
                     continue;
                 }
-                Vector3 v = body.velocity;
-                if (body.useGravity)
-                {
-                    v += gravity * dt;
-                }
+                Vector3 v = body.velocity + gravity * dt;
                 v += body.force / body.mass * dt;
                 body.force = Vector3.zero;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;

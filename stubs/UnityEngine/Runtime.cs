@@ -7,10 +7,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13
@@ -24,24 +20,17 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         B = 98,
         UpArrow = 273
     }
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved = 1
     }
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
     }
@@ -82,7 +71,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
     }
 
     public static class SystemInfo
@@ -147,12 +135,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Values[key] = value.ToString();
-        }
-
-        public static string GetString(string key)
-        {
-            string value;
-            return Values.TryGetValue(key, out value) ? value : string.Empty;
         }
 
         public static void SetString(string key, string value)
