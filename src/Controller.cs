@@ -105,11 +105,6 @@ public class Controller : MonoBehaviour
         CompletePurchase(ProductIndex(productId));
     }
 
-    int ProductIndex(string productId)
-    {
-        return productId == unlimitedDynamiteId ? 1 : productId == unlimitedTimeId ? 2 : 0;
-    }
-
     void PurchaseFailed(string error)
     {
         print("purchase failed with error " + error);
@@ -124,6 +119,19 @@ public class Controller : MonoBehaviour
     {
         print("restore success of " + productId);
         CompletePurchase(ProductIndex(productId));
+    }
+
+    int ProductIndex(string productId)
+    {
+        if (productId == unlimitedDynamiteId)
+        {
+            return 1;
+        }
+        else if (productId == unlimitedTimeId)
+        {
+            return 2;
+        }
+        return 0;
     }
 
     IEnumerator Authenticate()
