@@ -5,8 +5,7 @@ public class MissionTests : Engine
 {
     private static void StartMission(int chapter, int mission)
     {
-        Host.Start("MainMenuScene");
-        Play(1);
+        OpenMenu(RuntimePlatform.LinuxPlayer);
         Controller.SharedController().chapterNumber = chapter;
         Controller.SharedController().missionNumber = mission;
         Controller.SharedController().isMissions = true;
