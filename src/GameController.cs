@@ -300,8 +300,8 @@ public class GameController : MonoBehaviour {
 		}
 		
 		public void PlayExplosion(GameObject obj) {
-				// Stops earlier timers by name so a new explosion is not hidden or removed early;
-				// only coroutines started by name are stopped this way.
+				// Stops the earlier explosion's timer so a new explosion is not hidden early;
+				// RemoveExplosive is not started by name, so each object is still removed.
 				this.StopCoroutine("RemoveExplosion");
 				this.StopCoroutine("RemoveExplosive");
 				GoatController.SharedController().Explode();
@@ -311,7 +311,7 @@ public class GameController : MonoBehaviour {
 				                                                      obj.transform.position.y,
 				                                                      obj.transform.position.z);
 				this.explosionEffect.SetActive(true);
-				StartCoroutine(RemoveExplosion(3));
+				StartCoroutine("RemoveExplosion", 3.0f);
 				StartCoroutine(RemoveExplosive(obj, 1));
 		}
 		

@@ -243,9 +243,6 @@ public class GoatController : MonoBehaviour {
 		StartCoroutine(BecomeIdleAgain(duration));
     }
 
-	/// <summary>
-	/// Howl's own Idle check makes a late-firing delay do nothing while the goat is moving.
-	/// </summary>
 	private IEnumerator HowlAgain(float delay) {
 		yield return new WaitForSeconds(delay);
 		Howl();
@@ -308,7 +305,7 @@ public class GoatController : MonoBehaviour {
 		
         PlayAnimation((int)GoatAnimations.kGoatAnimIdle);
 		
-        StartCoroutine(HowlAgain(15.0f));
+        StartCoroutine("HowlAgain", 15.0f);
 	}
 
 	/// <summary>
@@ -466,7 +463,7 @@ public class GoatController : MonoBehaviour {
 			shockEffect.SetActive(false);
 			shockEffect.SetActive(true);
 			
-			StartCoroutine(HideShock());
+			StartCoroutine("HideShock");
 		} else if(key.Contains("TrackLights")) {
 			hitValue = 3;
 			what = "Track Lights";

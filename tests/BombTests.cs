@@ -85,6 +85,13 @@ public class BombTests : Engine
         Play(0.2f);
         Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
         Assert.False(Game.explosionEffect.activeSelf);
+        Game.PlayExplosion(new GameObject("Explosive"));
+        Play(2);
+        Game.PlayExplosion(new GameObject("Explosive"));
+        Play(2.5f);
+        Assert.True(Game.explosionEffect.activeSelf);
+        Play(0.6f);
+        Assert.False(Game.explosionEffect.activeSelf);
     }
 
     [Fact]

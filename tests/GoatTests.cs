@@ -60,8 +60,10 @@ public class GoatTests : Engine
         Assert.True(Model.IsPlaying("howl"));
         Play(2);
         Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
-        Play(14.8f);
-        Assert.Equal(GoatController.GoatState.kGoatStateIdle, Goat.State);
+        Play(5);
+        Stick(1, 0, 0.3f);
+        Release();
+        Assert.False(PlayUntil(() => Goat.State == GoatController.GoatState.kGoatStateHowl, 14.8f));
         Play(0.2f);
         Assert.Equal(GoatController.GoatState.kGoatStateHowl, Goat.State);
     }
@@ -93,6 +95,12 @@ public class GoatTests : Engine
         Assert.Equal("Streetlight +3", Game.bonusLabel.text);
         Assert.Equal("Score: 7", Game.scoreLabel.text);
         Assert.True(Model.IsPlaying("hit"));
+        Play(1);
+        Goat.Hit(new GameObject("Streetlight"));
+        Play(1);
+        Assert.True(Goat.shockEffect.activeSelf);
+        Play(0.6f);
+        Assert.False(Goat.shockEffect.activeSelf);
     }
 
     [Fact]

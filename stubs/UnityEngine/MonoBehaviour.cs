@@ -14,6 +14,7 @@ namespace UnityEngine
         internal double wakeAt;
         internal long frame;
         internal bool stopped;
+        internal string name;
     }
 
     public class MonoBehaviour : Behaviour
@@ -120,9 +121,21 @@ namespace UnityEngine
             return c;
         }
 
-        // Only coroutines started by name are stopped, and none is.
+        /// <summary>
+        /// Starts this script's method of that name; StopCoroutine stops it by the same name.
+        /// </summary>
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            MethodInfo m = Find(GetType(), methodName);
+            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+            c.name = methodName;
+            return c;
+        }
+
+        // Only coroutines started by name are stopped.
         public void StopCoroutine(string methodName)
         {
+            coroutines.ForEach(c => c.stopped |= c.name == methodName);
         }
 
         internal bool Advance(Coroutine c)
