@@ -497,9 +497,12 @@ public class Controller : MonoBehaviour
         get
         {
             float version = -1;
-            // Only the first character is parsed, e.g. "iPhone OS 7.1" gives 7.
+            // The major version is parsed, e.g. "iPhone OS 10.3" gives 10.
             string osVersion = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-            float.TryParse(osVersion.Substring(0, 1), out version);
+            if (!float.TryParse(osVersion.Split('.')[0], out version))
+            {
+                version = -1;
+            }
 
             return version;
         }

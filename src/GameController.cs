@@ -23,6 +23,7 @@ public class GameController : MonoBehaviour {
 		
 		private float time;
 		private int score;
+		private string gameOverText;
 		private static GameController sharedInstance;
 		
 		private int maxBombCount;
@@ -92,6 +93,7 @@ public class GameController : MonoBehaviour {
 			string secondDisplay = sec.ToString("00");
 			this.timeLabel.text = "Time: "+minuteDisplay+":"+secondDisplay;
 			this.score = 0;
+			this.gameOverText = this.msgLabel.text;
 			this.msgLabel.gameObject.SetActive(false);
 			this.bonusLabel.gameObject.SetActive(false);
 			this.cheerLabel.gameObject.SetActive(false);
@@ -110,14 +112,14 @@ public class GameController : MonoBehaviour {
 		}
 		
 		void Update() {
-				if(Input.GetKeyDown(KeyCode.UpArrow)) {
+				if(Input.GetKeyDown(KeyCode.UpArrow) && !this.isGameOver) {
 					if(GoatController.SharedController().State != GoatController.GoatState.kGoatStateExploding &&
 						GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown) {
 							GoatController.SharedController().Jump();
 					}
 				}
 				
-				if(Input.GetKeyDown(KeyCode.B)) {
+				if(Input.GetKeyDown(KeyCode.B) && !this.isGameOver) {
 					this.PlaceBomb();
 				}
 				
@@ -202,6 +204,7 @@ public class GameController : MonoBehaviour {
 					// run once; IncreaseTime showing it for a second can delay the end by a frame
 					// or so.
 					if(!this.msgLabel.gameObject.activeSelf) {
+						this.msgLabel.text = this.gameOverText;
 						this.msgLabel.gameObject.SetActive(true);
 						this.isGameOver = true;
 						GoatController.SharedController().FadeOut();

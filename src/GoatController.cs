@@ -250,7 +250,9 @@ public class GoatController : MonoBehaviour {
 
     private IEnumerator BecomeIdleAgain(float delay) {
         yield return new WaitForSeconds(delay);
-        BecomeIdle();
+        if (this.state == GoatState.kGoatStateHowl) {
+            BecomeIdle();
+        }
     }
 
     /// <summary>
@@ -317,7 +319,7 @@ public class GoatController : MonoBehaviour {
 	public void Hit(GameObject obj) {
 		// No hit animation plays while attacking, dead or exploding. Exploding, or a game that is
 		// already over, returns here without scoring.
-		if(state == GoatState.kGoatStateAttack || state == GoatState.kGoatStateDeath || state == GoatState.kGoatStateExploding) {
+		if(state == GoatState.kGoatStateAttack || state == GoatState.kGoatStateDeath || state == GoatState.kGoatStateExploding || state == GoatState.kGoatStateExplodingDown) {
 			if(state == GoatState.kGoatStateExploding || state == GoatState.kGoatStateExplodingDown) {
 				return;
 			} else if(GameController.SharedController().IsGameOver) {

@@ -78,6 +78,11 @@ public class BombTests : Engine
         Play(1);
         Assert.False(explosive);
         Assert.True(Goat.transform.position.y > 5);
+        Play(0.5f);
+        Assert.Equal(GoatController.GoatState.kGoatStateExplodingDown, Goat.State);
+        string score = Game.scoreLabel.text;
+        Goat.Hit(GameObject.Find("Car"));
+        Assert.Equal(score, Game.scoreLabel.text);
         Assert.True(PlayUntil(() => Goat.State == GoatController.GoatState.kGoatStateDeath, 30));
         Assert.InRange(Goat.transform.position.y, 0.95f, 1.05f);
         Play(1.9f);

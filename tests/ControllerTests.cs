@@ -46,5 +46,7 @@ public class ControllerTests : Engine
     {
         SystemInfo.operatingSystem = "iPhone OS 7.1";
         Assert.Equal(7f, controller.iOSVersion);
+        SystemInfo.operatingSystem = "iPhone OS 10.3";
+        Assert.Equal(10f, controller.iOSVersion);
     }
 }

@@ -59,6 +59,8 @@ public class MissionTests : Engine
         Play(1.1f);
         Assert.False(Game.msgLabel.gameObject.activeSelf);
         Assert.False(Controller.SharedController().IsMissionUnlocked(6));
+        Assert.True(PlayUntil(() => Game.IsGameOver, 200));
+        Assert.Equal("Time Up", Game.msgLabel.text);
     }
 
     [Fact]
