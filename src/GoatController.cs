@@ -356,7 +356,7 @@ public class GoatController : MonoBehaviour {
 				redBarrelEffect.SetActive(false);
 				redBarrelEffect.SetActive(true);
 				
-				StartCoroutine(HideBox2Effect(redBarrelEffect));
+				StartCoroutine(HideHitEffect(redBarrelEffect));
 				SoundManager.SharedController().PlayRedBarrelSound();
 			} else {
 				SoundManager.SharedController().PlayImpactSound();
@@ -419,7 +419,7 @@ public class GoatController : MonoBehaviour {
 				box2Effect.SetActive(false);
 				box2Effect.SetActive(true);
 				
-				StartCoroutine(HideBox2Effect(box2Effect));
+				StartCoroutine(HideHitEffect(box2Effect));
 				SoundManager.SharedController().PlayBox2Sound();
 			} else if(key.Equals("Box1")) {
 				
@@ -432,7 +432,7 @@ public class GoatController : MonoBehaviour {
 				box1Effect.SetActive(false);
 				box1Effect.SetActive(true);
 				
-				StartCoroutine(HideBox2Effect(box1Effect));
+				StartCoroutine(HideHitEffect(box1Effect));
 				SoundManager.SharedController().PlayBox1Sound();
 			}
 		} else if(key.Contains("Pipe")) {
@@ -516,7 +516,7 @@ public class GoatController : MonoBehaviour {
 			leavesEffect.SetActive(false);
 			leavesEffect.SetActive(true);
 			
-			StartCoroutine(HideBox2Effect(leavesEffect));
+			StartCoroutine(HideHitEffect(leavesEffect));
 		} else if(key.Contains("Umbrella")) {
 			hitValue = 3;
 			what = "Umbrella";
@@ -750,7 +750,7 @@ public class GoatController : MonoBehaviour {
 		shockEffect.SetActive(false);
 	}
 	
-	IEnumerator HideBox2Effect(GameObject obj) {
+	IEnumerator HideHitEffect(GameObject obj) {
 		yield return new WaitForSeconds(2.0f);
 		obj.SetActive(false);
 	}
