@@ -157,23 +157,23 @@ public class GameController : MonoBehaviour {
 			// Turning the label off first restarts it when it is already showing.
 			this.msgLabel.gameObject.SetActive(false);
 			this.msgLabel.gameObject.SetActive(true);
-			StartCoroutine(HideLoadingLabel());
+			StartCoroutine(HideMsgLabel());
 			SoundManager.SharedController().PlayTimeIncrementSound();
 		}
 		
-		private IEnumerator HideLoadingLabel() {
+		private IEnumerator HideMsgLabel() {
 			yield return new WaitForSeconds(1f);
 			this.msgLabel.gameObject.SetActive(false);
 		}
 		
 		private IEnumerator RemoveLoadingLabel() {
-				var time = 7f;
+				var delay = 7f;
 				// GamePlayScene2 keeps the loading text two seconds longer, 9 instead of 7.
 				if(Application.loadedLevelName == "GamePlayScene2") {
-					time = 9f;
+					delay = 9f;
 				}
 			
-			    yield return new WaitForSeconds(time);
+			    yield return new WaitForSeconds(delay);
 			    if(this.loadingLabel.gameObject.activeSelf) {
 			    	this.loadingLabel.gameObject.SetActive(false);
 				}
@@ -339,9 +339,9 @@ public class GameController : MonoBehaviour {
 					// TogglePlaceBomb 1.5 seconds after its countdown ends.
 					canPlaceBomb = false;
 					GameObject gObj = Instantiate(this.goatBomb, GoatController.SharedController().transform.position, this.goatBomb.transform.rotation) as GameObject;
-					GoatBombScript goatNBombScript = gObj.GetComponent<GoatBombScript>();
-					goatNBombScript.Set();
-		            goatNBombScript.InvokeRepeating("StartCount", 1, 1);
+					GoatBombScript goatBombScript = gObj.GetComponent<GoatBombScript>();
+					goatBombScript.Set();
+		            goatBombScript.InvokeRepeating("StartCount", 1, 1);
 				}
 				else {
 					if(canPlaceBomb) {
