@@ -496,7 +496,7 @@ public class Controller : MonoBehaviour
     {
         get
         {
-            float version = -1;
+            float version;
             // The major version is parsed, e.g. "iPhone OS 10.3" gives 10.
             string osVersion = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
             if (!float.TryParse(osVersion.Split('.')[0], out version))
